@@ -1,0 +1,14 @@
+namespace Plugin
+{
+	public static class Consts
+	{
+        public const int PluginLicenseModuleId = 21016318;
+		public const string SentryDsn = "https://PUBLIC_KEY@sentry.example/0";
+        public const string ElkUrl = "https://logs.example";
+        public const string ReleaseVersion = "9.4.16";
+        public const string ReleaseType = "dev";
+        public const string ProjectName = "iiko-sailplay";
+        public const string SourceName = "plugin";
+        public const string PluginName = "SailPlayPlugin";
+    }
+}
