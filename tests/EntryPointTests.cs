@@ -60,7 +60,7 @@ namespace Tests
         [InlineData(LogEventLevel.Error, false, "ERROR")]
         [InlineData(LogEventLevel.Information, false, "INFO")]
         [InlineData(LogEventLevel.Warning, false, "WARN")]
-        [InlineData(LogEventLevel.Fatal, false, "WARN")]
+        [InlineData(LogEventLevel.Fatal, false, "ERROR")]
         public void IikoSinkWritesByLevel(LogEventLevel level, bool withException, string expected)
         {
             var log = Host(null);

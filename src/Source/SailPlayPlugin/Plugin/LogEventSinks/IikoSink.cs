@@ -18,15 +18,15 @@ namespace Plugin.LogEventSinks
         {
 		    var message = logEvent.RenderMessage(_formatProvider);
 
-		    if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+		    if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
 		    {
 				PluginContext.Log.Error(message, logEvent.Exception);
 			}
-		    else if (logEvent.Level == LogEventLevel.Error)
+		    else if (logEvent.Level >= LogEventLevel.Error)
 		    {
 			    PluginContext.Log.Error(message);
 		    }
-		    else if (logEvent.Level == LogEventLevel.Information)
+		    else if (logEvent.Level <= LogEventLevel.Information)
 		    {
 			    PluginContext.Log.Info(message);
 		    }
